@@ -48,17 +48,17 @@ namespace SFML.Graphics
     /// </summary>
     public class Texture
     {
-        public string File { get; private set; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        internal string File { get; private set; }
+        internal int Width { get; private set; }
+        internal int Height { get; private set; }
 
-        public Texture(string file, byte[] data)
+        internal Texture(string file, byte[] data)
         {
             File = file;
             Load(data);
         }
 
-        public void Load(byte[] data)
+        internal void Load(byte[] data)
         {
             // The IHDR chunk follows the 8-byte signature: length, "IHDR", then width and height
             // as big-endian 32-bit numbers.
@@ -71,7 +71,7 @@ namespace SFML.Graphics
     {
         public event EventHandler GainedFocus;
 
-        public void OnGainedFocus()
+        internal void OnGainedFocus()
         {
             GainedFocus?.Invoke(this, EventArgs.Empty);
         }
@@ -82,16 +82,16 @@ namespace SFML.Audio
 {
     public class SoundBuffer
     {
-        public string File { get; private set; }
-        public byte[] Data { get; private set; }
+        internal string File { get; private set; }
+        internal byte[] Data { get; private set; }
 
-        public SoundBuffer(string file, byte[] data)
+        internal SoundBuffer(string file, byte[] data)
         {
             File = file;
             Load(data);
         }
 
-        public void Load(byte[] data)
+        internal void Load(byte[] data)
         {
             Data = data;
         }

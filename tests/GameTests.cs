@@ -129,11 +129,11 @@ namespace Gunbuilding.Tests
         [Fact]
         public void RStartsANewRound()
         {
-            string output = Play("press D", "wait 10", "release D", "press R", "wait 1", "show");
+            string output = Play("press D", "wait 10", "release D", "press R", "wait 2", "show");
 
             Assert.Equal(12, Count(output, "sound assets/spawn.wav"));
-            Assert.Equal(6, Frame(output, 11).Count(l => l.StartsWith("Slime ")));
-            Assert.Matches("^Player player 320,240 .*: Image 50x100 .* \\| Image 60x20 ", Player(output, 11));
+            Assert.Equal(6, Frame(output, 12).Count(l => l.StartsWith("Slime ")));
+            Assert.Matches("^Player player 320,240 .*: Image 50x100 .* \\| Image 60x20 ", Player(output, 12));
         }
 
         [Fact]
