@@ -47,6 +47,10 @@ namespace Gunbuilding
         /// </summary>
         private void OnDamage(params object[] args)
         {
+            // A splash of the player's own shot carries its projectile and does not hurt.
+            if (args.Length > 0 && args[0] is Projectile)
+                return;
+
             controller = new DummyInput(this);
             Graphic = new Text("YOU DIED\nPress R to restart", 0, 0)
             {
@@ -106,10 +110,10 @@ namespace Gunbuilding
                 projectile.Layer = Layer + 1;
 
                 Vector2f direction = controller.GetAimDirection();
-                // Places each copy 80 pixels along the aim from the player's centre, overwriting
-                // the position the multiplier set.
-                projectile.X = X + direction.X * 80;
-                projectile.Y = Y + direction.Y * 80;
+                // Moves each copy 80 pixels along the aim, keeping the offset the multiplier set
+                // from the player's centre.
+                projectile.X += direction.X * 80;
+                projectile.Y += direction.Y * 80;
 
                 World.Add(projectile);
             }

@@ -45,6 +45,7 @@ namespace Gunbuilding
             leftEye.CenterOrigin();
 
             rightEye = Image.CreateRect(10, 20, FP.Color(0xffffff));
+            rightEye.X = 30;
             rightEye.Y = -(body.Height / 2);
             rightEye.CenterOrigin();
 

@@ -104,7 +104,10 @@ namespace Gunbuilding.Tests
             string output = Play("wait 1", "press Left", "wait 1", "show", "wait 9", "show", "wait 6", "show",
                 "wait 44", "show", "release Left", "wait 60", "show");
 
-            Assert.Equal(4, Frame(output, 2).Count(l => l.StartsWith("Bullet - 256,192 layer -239: ")));
+            // The first copy keeps the aim; the other three keep their offsets from it.
+            string[] bullets = Frame(output, 2).Where(l => l.StartsWith("Bullet - ")).Select(l => l.Split(' ')[2]).ToArray();
+            Assert.Equal("256,192", bullets[0]);
+            Assert.Equal(4, bullets.Distinct().Count());
             Assert.Contains("| Image 60x20 #666666 scale 1 scaleX 0.5 scaleY 1.5 ", Player(output, 2));
             Assert.Contains("| Image 60x20 #666666 scale 1 scaleX 1 scaleY 1 ", Player(output, 11));
             Assert.Equal(1, Count(output, "sound assets/shotgun.wav", beforeFrame: 17));
@@ -182,16 +185,17 @@ namespace Gunbuilding.Tests
         [Fact]
         public void AShotSlimeDiesAndARespawnKeepsSix()
         {
-            // The pointer on the slime at 479,293; the second shot, 250 ms later, passes through it.
+            // The pointer on the slime at 479,293; one copy of each shot hits: the first this slime,
+            // the second, 250 ms later, passes through it and hits the slime at 338,359.
             string output = Play("mouse 638 260", "wait 1", "press Left", "wait 17", "release Left", "wait 5", "show",
-                "wait 40", "show", "wait 1", "show");
+                "wait 39", "show", "wait 1", "show");
 
-            Assert.Equal(4, Count(output, "sound assets/hit.wav"));
+            Assert.Equal(2, Count(output, "sound assets/hit.wav"));
             Assert.Contains("sound assets/slimedie.wav", output);
             Assert.Contains(Frame(output, 23), l => l.StartsWith("Slime slime 479,293 ") && l.Contains(" | Image 10x20 #FFFFFF scale 0 "));
-            Assert.Contains(Frame(output, 63), l => l.StartsWith("Slime slime 479,293 ") && l.Contains(" scaleX 0.01 scaleY 0.7 "));
-            Assert.DoesNotContain(Frame(output, 64), l => l.StartsWith("Slime slime 479,293 "));
-            Assert.Equal(6, Frame(output, 64).Count(l => l.StartsWith("Slime ")));
+            Assert.Contains(Frame(output, 62), l => l.StartsWith("Slime slime 479,293 ") && l.Contains(" scaleX 0.01 scaleY 0.7 "));
+            Assert.DoesNotContain(Frame(output, 63), l => l.StartsWith("Slime slime 479,293 "));
+            Assert.Equal(6, Frame(output, 63).Count(l => l.StartsWith("Slime ")));
             Assert.Equal(7, Count(output, "sound assets/spawn.wav"));
         }
 
@@ -219,15 +223,19 @@ namespace Gunbuilding.Tests
         [Fact]
         public void ADeadPlayerNeitherMovesNorFiresUntilR()
         {
-            // Moving down and firing at the slime at 338,359 just below: the splash is within 100 px.
+            // Moving down and firing at the slime at 338,359 just below: the player's own splash,
+            // within 100 px, spares it; a slime's blast kills it in frame 211.
             string output = Play("wait 1", "mouse 330 400", "press S", "press Left", "wait 1", "release Left", "wait 1", "show",
-                "release S", "press D", "press Left", "wait 100", "show", "release D", "release Left", "press R", "wait 1", "show");
+                "release S", "wait 208", "show", "press D", "press Left", "wait 100", "show", "release D", "release Left",
+                "press R", "wait 1", "show");
 
-            Assert.Equal("Player player 320,250 layer -250: Text \"YOU DIED\\nPress R to restart\" size 30", Player(output, 3));
-            Assert.StartsWith("Player player 320,250 ", Player(output, 103));
+            Assert.Contains("sound assets/slimedie.wav", output.Substring(0, output.IndexOf("frame 3 ")));
+            Assert.StartsWith("Player player 320,250 layer -250: Image 50x100 ", Player(output, 3));
+            Assert.Equal("Player player 320,250 layer -250: Text \"YOU DIED\\nPress R to restart\" size 30", Player(output, 211));
+            Assert.StartsWith("Player player 320,250 ", Player(output, 311));
             Assert.Equal(1, Count(output, "sound assets/shotgun.wav"));
             Assert.Contains("sound assets/slimejump.wav", output);
-            Assert.Matches("^Player player 320,240 .*: Image 50x100 .* \\| Image 60x20 ", Player(output, 104));
+            Assert.Matches("^Player player 320,240 .*: Image 50x100 .* \\| Image 60x20 ", Player(output, 312));
         }
     }
 }

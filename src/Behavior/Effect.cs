@@ -68,11 +68,11 @@ namespace Gunbuilding.Behavior
             world.AddTween(new Punk.Tweens.Misc.Alarm(duration * 2f, () =>
                 {
                     world.Remove(emitterEntity);
-                }, TweenType.Persist));
+                }, TweenType.OneShot));
 
             // Uses the same radius as the particle spread, so the damage area matches the visible
-            // burst.
-            world.BroadcastMessageInCircle(projectile.X, projectile.Y, radius, "damage");
+            // burst; the projectile goes with the message, so the player who fired it is spared.
+            world.BroadcastMessageInCircle(projectile.X, projectile.Y, radius, "damage", projectile);
 
             for (int i = 0; i < 30; i++)
                 emitter.Emit("p", projectile.X, projectile.Y);
