@@ -33,6 +33,9 @@ namespace Gunbuilding
             controller =        new KbMInput(this);
 
             body.CenterOrigin();
+            // The body is what slimes touch.
+            SetHitboxTo(body);
+            CenterOrigin();
             gun.OriginX = -30;
             gun.OriginY = gun.Height / 2;
 

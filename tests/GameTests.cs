@@ -170,7 +170,9 @@ namespace Gunbuilding.Tests
         [Fact]
         public void SlimesGrowInThenHopTowardThePlayer()
         {
-            string output = Play("wait 1", "show", "wait 59", "show", "wait 66", "show", "wait 3", "show");
+            // The player first shoots the slime at 338,359, which touches it and would explode.
+            string output = Play("wait 1", "show", "mouse 330 400", "press Left", "wait 1", "release Left", "wait 58", "show",
+                "wait 66", "show", "wait 3", "show");
 
             Assert.Contains(Frame(output, 1), l => l.StartsWith("Slime slime 479,293 layer -293: Image 100x100 #1A5600 scale 0.16 "));
             Assert.Contains(Frame(output, 60), l => l.StartsWith("Slime slime 479,293 layer -293: Image 100x100 #1A5600 scale 1 "));
@@ -179,7 +181,7 @@ namespace Gunbuilding.Tests
             // second ends 50 px closer on each axis, and a squish follows.
             Assert.Contains(Frame(output, 126), l => l.StartsWith("Slime slime 429,243 layer -243: Image 100x100 #1A5600 scale 1 scaleX 1 scaleY 1 "));
             Assert.Contains(Frame(output, 129), l => l.StartsWith("Slime slime 429,243 layer -243: Image 100x100 #1A5600 scale 1 scaleX 0.8 scaleY 1.2 "));
-            Assert.Equal(8, Count(output, "sound assets/slimejump.wav"));
+            Assert.Equal(5, Count(output, "sound assets/slimejump.wav"));
         }
 
         [Fact]
@@ -202,12 +204,14 @@ namespace Gunbuilding.Tests
         [Fact]
         public void AGrownSlimeTouchingAnotherExplodesOnce()
         {
-            // The slimes at 618,610 and 546,693 overlap from the start and finish growing in frame 60.
+            // The slimes at 618,610 and 546,693 overlap from the start and finish growing in frame 60,
+            // as does the slime at 338,359, which touches the player.
             string output = Play("wait 59", "show", "wait 1", "show", "wait 77", "show", "wait 2", "show",
                 "wait 10", "show", "wait 1", "show");
 
             Assert.Equal(0, Count(output, "sound assets/explode.wav", beforeFrame: 59));
-            Assert.Equal(1, Count(output, "sound assets/explode.wav", beforeFrame: 137));
+            // Frame 60's two, and a slime at 712,308 later.
+            Assert.Equal(3, Count(output, "sound assets/explode.wav", beforeFrame: 137));
             Assert.Contains("sound assets/slimedie.wav", output.Substring(0, output.IndexOf("frame 60 ")));
             Assert.Contains(Frame(output, 60), l => l.StartsWith("Slime slime 618,610 layer -610: Image 100x100 #FF0000 ")
                 && l.EndsWith("alpha 0 | Image 10x20 #FFFFFF scale 1 scaleX 1 scaleY 1 angle 0 alpha 0"));
@@ -215,9 +219,10 @@ namespace Gunbuilding.Tests
             Assert.Contains(Frame(output, 149), l => l.StartsWith("Slime slime 618,610 layer -610: Image 100x100 #FF0000 scale 1 scaleX 3 scaleY 0 "));
             Assert.DoesNotContain(Frame(output, 150), l => l.StartsWith("Slime slime 618,610 "));
             Assert.Equal(6, Frame(output, 150).Count(l => l.StartsWith("Slime ")));
-            // A later blast near the player kills it.
-            Assert.Contains(": Image 50x100 ", Player(output, 137));
-            Assert.EndsWith(": Text \"YOU DIED\\nPress R to restart\" size 30", Player(output, 139));
+            // The slime touching the player explodes too, and its blast kills the player.
+            Assert.Contains(Frame(output, 60), l => l.StartsWith("Slime slime 338,359 layer -359: Image 100x100 #FF0000 "));
+            Assert.Contains(": Image 50x100 ", Player(output, 59));
+            Assert.EndsWith(": Text \"YOU DIED\\nPress R to restart\" size 30", Player(output, 60));
         }
 
         [Fact]
