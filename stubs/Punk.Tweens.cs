@@ -8,14 +8,13 @@ using SFML.Window;
 namespace Punk.Tweens
 {
     /// <summary>
-    /// A OneShot tween leaves its list when it finishes; a Persist tween stays in it, finished.
+    /// A OneShot tween leaves its list when it finishes; the game uses no other type.
     /// </summary>
-    public enum TweenType { OneShot, Persist }
+    public enum TweenType { OneShot }
 
     public abstract class Tween
     {
         private readonly Action complete;
-        private readonly TweenType type;
         private float duration;
         private Func<float, float> ease;
         private double elapsed;
@@ -23,7 +22,6 @@ namespace Punk.Tweens
         protected Tween(Action complete, TweenType type)
         {
             this.complete = complete;
-            this.type = type;
         }
 
         protected void Start(float duration, Func<float, float> ease)
@@ -46,8 +44,7 @@ namespace Punk.Tweens
 
         internal void Finish(List<Tween> list)
         {
-            if (type == TweenType.OneShot)
-                list.Remove(this);
+            list.Remove(this);
             complete?.Invoke();
         }
 
