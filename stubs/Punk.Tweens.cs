@@ -76,7 +76,7 @@ namespace Punk.Tweens
         internal void UpdateTweens()
         {
             foreach (Tween tween in tweens.ToArray())
-                if (!tween.Finished && tween.Step())
+                if (tween.Step())
                     tween.Finish(tweens);
         }
     }
