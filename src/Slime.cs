@@ -109,38 +109,38 @@ namespace Gunbuilding
         /// </summary>
         private void Bounce()
         {
-            float xSpeed = 50.0f;
-            float ySpeed = 0;
-            float peak = 0;
+            float step = 50.0f;
+            float stepX = 0;
+            float stepY = 0;
             if (destination.X < X)
             {
-                ySpeed = -xSpeed;
+                stepX = -step;
             }else if(destination.X > X){
-                ySpeed = xSpeed;
+                stepX = step;
             }else{
-                ySpeed = 0;
+                stepX = 0;
 
             }
 
             if (destination.Y < Y)
             {
-                peak = -xSpeed;
+                stepY = -step;
             }
             else if (destination.Y > Y)
             {
-                peak = xSpeed;
+                stepY = step;
             }
             else
             {
-                peak = 0;
+                stepY = 0;
             }
 
             // Squish and then Grow run after the hop, and Grow calls Bounce, so hopping repeats
             // until ClearTweens breaks the chain.
             path = new QuadPath(Squish);
             path.AddPoint(X, Y);
-            path.AddPoint(X, Y - 150 + peak);
-            path.AddPoint(X + ySpeed, Y + peak);
+            path.AddPoint(X, Y - 150 + stepY);
+            path.AddPoint(X + stepX, Y + stepY);
             path.SetMotion(0.5f);
             path.Object = this;
             AddTween(path);
