@@ -69,11 +69,9 @@ namespace Gunbuilding
                 move.X += 1;
 
             Vector2f normal = new Vector2f();
-            var x = move.X;
-            var y = move.Y;
             // Squared length; it is only zero when no key is held or opposite keys cancel, so the
             // division is never by zero.
-            float len = x * x + y * y;
+            float len = move.X * move.X + move.Y * move.Y;
             if (len > 0)
             {
                 len = 1.0f / (float)Math.Sqrt(len);
