@@ -88,7 +88,7 @@ namespace Gunbuilding
 
              // Each removed slime respawns at a random point up to half a screen away from the
              // camera, so the slime count stays the same.
-             World.Add(new Slime(FP.Camera.X + ((long)FP.Rand(FP.HalfWidth) * FP.Choose(1, -1)), FP.Camera.Y + ((long)FP.Rand(FP.HalfHeight) * FP.Choose(1, -1))));
+             World.Add(new Slime(FP.Camera.X + (FP.Rand(FP.HalfWidth) * FP.Choose(1, -1)), FP.Camera.Y + (FP.Rand(FP.HalfHeight) * FP.Choose(1, -1))));
         }
 
         private void Begin()
