@@ -30,7 +30,7 @@ namespace Gunbuilding
             FP.World = new GameWorld();
 
             // Reloads assets each time the window gets focus.
-            FP.Screen.GainedFocus += (object e, System.EventArgs o) =>
+            FP.Screen.GainedFocus += (object sender, System.EventArgs args) =>
                 {
                     Library.Reload();
                 };
