@@ -168,15 +168,15 @@ namespace Gunbuilding
             // The hitbox stays for one more frame before it is cleared.
             RemoveHitboxNextTick();
 
-            Action<Object> f = (o) =>
+            Action<Object> shrink = (o) =>
             {
-                VarTween e = new VarTween();
-                e.Tween(o, "Scale", 0, 0.1f);
-                AddTween(e);
+                VarTween tween = new VarTween();
+                tween.Tween(o, "Scale", 0, 0.1f);
+                AddTween(tween);
             };
 
-            f(leftEye);
-            f(rightEye);
+            shrink(leftEye);
+            shrink(rightEye);
 
             MultiVarTween t = new MultiVarTween(() =>
             {
