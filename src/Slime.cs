@@ -189,7 +189,7 @@ namespace Gunbuilding
 
         private void RemoveHitboxNextTick()
         {
-            AddTween(new Punk.Tweens.Misc.Alarm(1 / (float)FP.Framerate, () =>
+            AddTween(new Punk.Tweens.Misc.Alarm(1 / FP.Framerate, () =>
             {
                 SetHitbox(0, 0, 0, 0);
             }, TweenType.OneShot));
